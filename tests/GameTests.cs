@@ -32,7 +32,7 @@ public class GameTests {
 		return fader;
 	}
 
-	// The jobs
+	// The game as it is played
 
 	[Fact]
 	public void Splash_fades_in_holds_fades_out_then_loads_Level() {
