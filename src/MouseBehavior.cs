@@ -36,10 +36,12 @@ public class MouseBehavior : MonoBehaviour {
 	private Vector3 player_start;
 
 	//timer stuff
-	private bool timer_update;
+	// volatile: the timer thread sets it after tick_count, so FixedUpdate never sees it with the old tick.
+	private volatile bool timer_update;
 	private Timer beat_timer;
 	private int tick_count;
 	private bool reset_flag;
+	private bool victory_flag;
 
 	//Other behaviors that need to be called
 	private Player_Script plr_script;
@@ -81,8 +83,8 @@ public class MouseBehavior : MonoBehaviour {
 		//handle the timer logic here
 		if(tick_count < staff_index || tick_count < chord_index){
 			//on each beat, update the staff accordingly
-			timer_update = true;
 			tick_count++;
+			timer_update = true;
 		}
 		else{
 			//either reset timer or move on depending on if the player won or not
@@ -91,8 +93,8 @@ public class MouseBehavior : MonoBehaviour {
 			tick_count = 0;
 			//check if player has won:
 			if(plr_script.victory_state == true){
-				//victory music glory pose then level load back.
-				fader_script.fade_out();
+				//victory music glory pose then level load back, faded out in FixedUpdate.
+				victory_flag = true;
 			}
 			else{
 				//trigger level reset due to player not winning
@@ -125,8 +127,12 @@ public class MouseBehavior : MonoBehaviour {
 			//disable the timer input
 			timer_update = false;
 		}
-		// The reset is deferred to here because the timer thread cannot move the player or change
-		// components.
+		// The reset and the fade-out are deferred to here because the timer thread cannot move the
+		// player or change components.
+		if (victory_flag == true){
+			victory_flag = false;
+			fader_script.fade_out();
+		}
 		if (reset_flag == true){
 			AudioSource.PlayClipAtPoint(fail_sound, new Vector3(0, 0, -5));
 			reset_flag = false;
